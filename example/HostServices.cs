@@ -50,21 +50,16 @@ namespace Example
 
     public class HostForwardState : MarshalByRefObject, IForwardState
     {
-        private int? forwardMenuItemId;
-        private int? forwardMenuGroupId;
-
-        public bool HasValue => forwardMenuItemId.HasValue;
-        public int? ForwardMenuItemId { get => forwardMenuItemId; set => forwardMenuItemId = Writable(value); }
-        public int? ForwardMenuGroupId { get => forwardMenuGroupId; set => forwardMenuGroupId = Writable(value); }
+        public bool HasValue => ForwardMenuItemId.HasValue;
+        public int? ForwardMenuItemId { get; set; }
+        public int? ForwardMenuGroupId { get; set; }
         public bool IsReadOnly { get; private set; }
         public Dictionary<string, object> PassingFields { get; } = new Dictionary<string, object>();
 
-        public void SetPassingField(string name, string value) => PassingFields[name] = Writable(value);
-        public void SetPassingField(string name, int value) => PassingFields[name] = Writable(value);
-        public void SetPassingField(string name, bool value) => PassingFields[name] = Writable(value);
+        public void SetPassingField(string name, string value) => PassingFields[name] = value;
+        public void SetPassingField(string name, int value) => PassingFields[name] = value;
+        public void SetPassingField(string name, bool value) => PassingFields[name] = value;
         public void MakeReadOnly() => IsReadOnly = true;
-
-        private T Writable<T>(T value) => IsReadOnly ? throw new InvalidOperationException("The forward is read-only.") : value;
     }
 
     public class HostSession : MarshalByRefObject, ISessionVariables
