@@ -18,15 +18,11 @@ namespace Cyratia.Api
 
         public bool TryRegister(object value)
         {
-            // Objects that are not MarshalByRefObject are passed by value and have no lease, so
-            // there is nothing to sponsor; that case returns false rather than throwing.
+            // Objects that are not MarshalByRefObject are passed by value and have no lease, and
+            // one that is not remoted or lives forever has none either, so there is nothing to
+            // sponsor; those cases return false rather than throwing.
             if (value is MarshalByRefObject objRef)
-            {
-                if (clientSponsor.Register(objRef))
-                    return true;
-                else
-                    throw new Exception("Could not register sponsor.");
-            }
+                return clientSponsor.Register(objRef);
             else
                 return false;
         }

@@ -8,8 +8,7 @@ namespace Cyratia.Api
     internal interface IClientSponsor
     {
         /// <summary>
-        /// Returns false when the object cannot be sponsored; a failed registration of a
-        /// sponsorable object throws instead.
+        /// Returns false when the object cannot be sponsored, for example because it has no lease.
         /// </summary>
         bool TryRegister(object obj);
 

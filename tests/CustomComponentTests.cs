@@ -25,6 +25,12 @@ namespace Cyratia.Api.Tests
             Assert.Equal(new Dictionary<string, object> { ["user"] = "alice", ["qty"] = "3" }, request.Parameters);
             Assert.Same(request, component.InvokeGetForwardRequest());
             component.Dispose();
+
+            // A host in the component's own domain hands in services without a lease; they are not sponsored.
+            var localFactory = new HostRequestFactory();
+            var local = new OrderComponent { DbRequestFactory = localFactory, SessionVariables = new HostSession("bob"), EventArguments = new[] { "qty=1" } };
+            local.InvokeExecute();
+            Assert.Equal("bob", Assert.Single(localFactory.Created).Parameters["user"]);
         }
 
         [Fact]

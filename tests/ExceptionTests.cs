@@ -78,12 +78,12 @@ namespace Cyratia.Api.Tests
         }
 
         [Fact]
-        public void TryRegisterRefusesValuesAndThrowsForObjectsWithoutLease()
+        public void TryRegisterRefusesValuesAndObjectsWithoutLease()
         {
             var sponsor = new ClientSponsorWrapper(new ClientSponsor());
 
             Assert.False(sponsor.TryRegister("text"));
-            Assert.Throws<Exception>(() => sponsor.TryRegister(new HostSession("alice")));
+            Assert.False(sponsor.TryRegister(new HostSession("alice")));
         }
     }
 }
