@@ -1,5 +1,3 @@
-using System.Runtime.Remoting;
-
 namespace Cyratia.Api
 {
     /// <summary>

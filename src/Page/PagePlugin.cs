@@ -1,5 +1,3 @@
-using Cyratia.Api.Database;
-
 namespace Cyratia.Api.Page
 {
     /// <summary>
